@@ -770,7 +770,7 @@ namespace ConsLib
           Console.WriteLine(" ");
         }
 
-        if (proc.ExitCode == 0)
+        if (proc.HasExited && proc.ExitCode == 0)
         {
           result = true;
         }
@@ -1305,7 +1305,7 @@ namespace ConsLib
       Cns.endPathWithBackslash(ref basePath);
 
       // Make sure the dated report format is clean & devoid of previous entries...
-      basePath = basePath + baseFolderName + DateTime.Now.ToString(Cns.fileDateFormat) + Cns.backslash;
+      basePath = basePath + baseFolderName + dt.ToString(Cns.fileDateFormat) + Cns.backslash;
       
       if (Directory.Exists(basePath))
       {

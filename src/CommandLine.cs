@@ -406,7 +406,7 @@ namespace ConsLib
          // replaces the earlier.
          if( flagInfo.presentInCmdLn && flagInfo.onlyOne )
             {
-            Cns.ReportCmdLnError( "More than one '/" + fcFlag + "' flag argument presentInCmdLn (only one allowed).", helpType );
+            Cns.ReportCmdLnError( "More than one '/" + fcFlag + "' flag argument present (only one allowed).", helpType );
             return -1;
             }
 

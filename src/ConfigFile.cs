@@ -50,7 +50,7 @@ namespace ConsLib
       }
 
    /// <summary>
-   /// A &lt;float&gt; entry. An empty element yields zero; the text is parsed with the current
+   /// A &lt;float&gt; entry. An empty element yields zero; the text is parsed with the invariant
    /// culture.
    /// </summary>
    public class ConfigFloat
@@ -248,8 +248,8 @@ namespace ConsLib
       /// </summary>
       public void rebuildFolderPaths()
          {
-         // Recomputes fullPath for every folder that has a rootId. exists and lastModUtc are left
-         // unchanged here, except for folders that getRootPath revisits as roots.
+         // Recomputes fullPath for every folder that has a rootId, and exists for every folder.
+         // lastModUtc is left unchanged here.
          if( folderList == null )
             return;
 
@@ -260,6 +260,7 @@ namespace ConsLib
             ConfigPath configPathDescriptor = folderList.Values[ index ];
             if( configPathDescriptor.rootId != null )
                configPathDescriptor.fullPath = getRootPath( configPathDescriptor.rootId, true ) + configPathDescriptor.path;
+            configPathDescriptor.exists = Directory.Exists( configPathDescriptor.fullPath );
             }
          }
          
@@ -796,9 +797,8 @@ namespace ConsLib
                floatDescriptor.value = 0;
             else
                {
-               // Double.TryParse uses the current culture, so "1.5" may fail where the decimal
-               // separator is a comma.
-               if( !Double.TryParse( numberAsText, out floatDescriptor.value ) )
+               // Parsed in the invariant culture, so "1.5" reads the same on every machine.
+               if( !Double.TryParse( numberAsText, NumberStyles.Float, CultureInfo.InvariantCulture, out floatDescriptor.value ) )
                   {
                   Cns.ReportError( "Float with id='" + idValue + "' was not parsable as a floating-point number." );
                   return false;
