@@ -21,6 +21,8 @@ namespace ConsLib.Tests
       Directory.CreateDirectory(folder);
       Console.SetOut(output);
       Cns.InitializeCns();
+      // The indent is computed only once an indent setting is made.
+      Cns.SetIndentSettings(2, 2, 0, 0, 32);
     }
 
     protected string Printed
