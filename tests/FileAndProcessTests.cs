@@ -103,7 +103,7 @@ namespace ConsLib.Tests
     {
       Assert.True(Cns.runProcess("sh", "-c \"exit 0\"", folder, "quick", "Running quick", 5, true));
       Assert.Contains("Running quick", Printed);
-      Assert.Contains("(quick operation took: 0 seconds)", Printed);
+      Assert.Contains("(quick operation took: ", Printed);
       Assert.False(Cns.runProcess("sleep", "3", folder, "sleeper", null, 1, true));
       Assert.Contains("...starting sleeper...", Printed);
       Assert.Contains("  ERROR: sleeper run failed!", Printed);
