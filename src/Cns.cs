@@ -16,6 +16,7 @@ using System.Xml;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 
 namespace ConsLib
@@ -197,7 +198,7 @@ namespace ConsLib
       get { return minLevel; }
       set 
       { 
-        minLevel = value < 1 ? 1
+        minLevel = value < 0 ? 0
                               : value > maxLevel ? maxLevel
                                                  : value;
         setIndent(); 
@@ -639,8 +640,9 @@ namespace ConsLib
         {
           Cns.waitTimer.Dispose();
           Cns.waitTimer = null;
+          // A tick queued before a stop method disposed the timer finds it gone and reports nothing.
+          ReportOperationEnd(Cns.opName + " run completed.", true, true);
         }
-        ReportOperationEnd(Cns.opName + " run completed.", true, true);
       }
       else
       {
@@ -728,8 +730,11 @@ namespace ConsLib
         Cns.log.WriteLine(msg);
       }
 
-      Cns.cursorLeft = Console.CursorLeft;
-      Cns.cursorTop  = Console.CursorTop;
+      if (!Cns.piped)
+      {
+        Cns.cursorLeft = Console.CursorLeft;
+        Cns.cursorTop  = Console.CursorTop;
+      }
 
       Cns.rotation = 0;
 
@@ -737,6 +742,8 @@ namespace ConsLib
 
       using (Process proc = Process.Start(procInfo))
       {
+        if (procInfo.RedirectStandardOutput) { proc.BeginOutputReadLine(); }
+        if (procInfo.RedirectStandardError) { proc.BeginErrorReadLine(); }
         if (Cns.piped)
         {
           // Need to use a different wait-loop idiom when output is
@@ -777,7 +784,7 @@ namespace ConsLib
         proc.Close();
       }
       Cns.waiting = false;
-      Console.SetCursorPosition(Cns.cursorLeft, Cns.cursorTop);
+      if (!Cns.piped) { Console.SetCursorPosition(Cns.cursorLeft, Cns.cursorTop); }
       Console.WriteLine(" ");
 
       if (result)
@@ -797,7 +804,7 @@ namespace ConsLib
     public static void ReportProcessProgress(string item, string msg)
     {
       Cns.WriteLine(Cns.emptyStr.PadRight(Cns.curIndent) + Cns.procPrefix + item 
-        + msg.PadLeft(Cns.lineLen - 4 - Cns.curIndent - item.Length, '.'), true, true);
+        + msg.PadLeft(Math.Max(0, Cns.lineLen - 4 - Cns.curIndent - item.Length), '.'), true, true);
     }
 
     public static void TwoColumnWrite(string col_A, string col_B, bool toConsole, bool toLog)
@@ -1176,8 +1183,9 @@ namespace ConsLib
       try
       {  using (Process proc = Process.Start(procInfo))
         {
-          String stdErrs  = proc.StandardError.ReadToEnd();
-          String stdOuts = proc.StandardOutput.ReadToEnd();
+          // Both streams drain while the tool runs, so a full pipe can't stall it past the timeout.
+          Task<string> stdErrs = proc.StandardError.ReadToEndAsync();
+          Task<string> stdOuts = proc.StandardOutput.ReadToEndAsync();
 
           proc.WaitForExit(timeoutSeconds * 1000);
 
@@ -1191,13 +1199,13 @@ namespace ConsLib
             {
               string msg = Path.GetFileName(exeSpec) + " run failed!" 
                 + newLn + "   (args: " + arguments + ")";
-              if (stdOuts.Length > 0)
+              if (stdOuts.Result.Length > 0)
               {
-                msg = msg + newLn + "   " + stdOuts;
+                msg = msg + newLn + "   " + stdOuts.Result;
               }
-              if (stdErrs.Length > 0)
+              if (stdErrs.Result.Length > 0)
               {
-                msg = msg + newLn + "   " + stdErrs;
+                msg = msg + newLn + "   " + stdErrs.Result;
               }
 
               Cns.WriteError(msg, 5);

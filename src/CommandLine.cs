@@ -248,8 +248,8 @@ namespace ConsLib
          // Start scanning all of the words on the command line...
          for( int index = 0; index < args.Length; index++ )
             {
-            // An empty argument string has no first character and throws here.
-            if( args[ index ][ 0 ] == '/' || args[ index ][ 0 ] == '-' )
+            // An empty argument string has no first character, so it is reported as an illegal flag.
+            if( args[ index ].Length == 0 || args[ index ][ 0 ] == '/' || args[ index ][ 0 ] == '-' )
                {
                // Flag-argument stuff you can do on the command line...
                if( args[ index ].Length < 2 )
@@ -351,13 +351,11 @@ namespace ConsLib
          int      at;
          string   cmpFlag,fcFlag,lcFlag,content = null;
 
-         // See if this argument includes an equals sign or a colon...
-         at = arg.IndexOf(':');
+         // See if this argument includes an equals sign or a colon, whichever comes first...
+         at = arg.IndexOfAny( new char[] { ':', '=' } );
          if( at == -1 )
             {
-            at = arg.IndexOf('=');
-            if( at == -1 )
-               at = arg.IndexOf(' ');
+            at = arg.IndexOf(' ');
             }
 
          if( at == -1 )

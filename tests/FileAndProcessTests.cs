@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Xml;
 using Xunit;
 
@@ -11,6 +12,8 @@ namespace ConsLib.Tests
     {
       return "        " + fileName.PadRight(60, '.') + message;
     }
+
+    private const string Flood = "-c \"head -c 200000 /dev/zero\"";
 
     [Fact]
     public void CopyNewerFileAddsThenSkipsThenUpdates()
@@ -90,12 +93,18 @@ namespace ConsLib.Tests
     }
 
     [Fact]
-    public void RunProcessReportsAFailedRunWithItsArgumentsAndOutput()
+    public async Task RunProcessReportsAFailedRunWithItsArgumentsAndOutput()
     {
       Assert.True(Cns.runProcess("sh", "-c \"exit 0\"", folder, "shell", null, 10, false));
       Assert.Equal("", Printed);
       Assert.False(Cns.runProcess("sh", "-c \"echo broken; exit 3\"", folder, "shell", null, 10, false));
       Assert.Contains("sh run failed!\r\n   (args: -c \"echo broken; exit 3\")\r\n   broken", Printed);
+      Assert.False(Cns.runProcess("sleep", "5", folder, "sleeper", null, 1, false));
+      Assert.Contains("sleep run timed out...\r\n   (args: 5)", Printed);
+      // Output larger than a pipe holds must not stall the tool; a stalled run never returns.
+      Task<bool> flood = Task.Run(() => Cns.runProcess("sh", Flood, folder, "flood", null, 10, false));
+      Assert.Same(flood, await Task.WhenAny(flood, Task.Delay(TimeSpan.FromSeconds(20))));
+      Assert.True(await flood);
     }
 
     [Fact]
@@ -104,6 +113,7 @@ namespace ConsLib.Tests
       Assert.True(Cns.runProcess("sh", "-c \"exit 0\"", folder, "quick", "Running quick", 5, true));
       Assert.Contains("Running quick", Printed);
       Assert.Contains("(quick operation took: ", Printed);
+      Assert.True(Cns.runProcess("sh", Flood, folder, "flood", null, 10, true));
       Assert.False(Cns.runProcess("sleep", "3", folder, "sleeper", null, 1, true));
       Assert.Contains("...starting sleeper...", Printed);
       Assert.Contains("  ERROR: sleeper run failed!", Printed);

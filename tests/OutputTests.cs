@@ -58,6 +58,7 @@ namespace ConsLib.Tests
       Cns.CmdLnHelp = new[] { "usage: tool" };
       Cns.ShowBanner("Tool", "v1", true, false);
       Cns.ReportProcessProgress("item", "done");
+      Cns.ReportProcessProgress(new string('x', 80), "done");
       Cns.ShowCmdLineHelp();
 
       string[] banner = Cns.BannerString("Tool", "v1").Split(new[] { Cns.newLn }, StringSplitOptions.None);
@@ -66,7 +67,7 @@ namespace ConsLib.Tests
       Assert.StartsWith("Run by " + Environment.UserName + " on ", runBy);
       Assert.Equal((80 + runBy.Length) / 2, banner[2].Length);
       Assert.Equal(Cns.newLn + Cns.BannerString("Tool", "v1") +
-        Lines("  --  item" + "done".PadLeft(70, '.'), "usage: tool", Cns.doubleLine() + Cns.newLn), Printed);
+        Lines("  --  item" + "done".PadLeft(70, '.'), "  --  " + new string('x', 80) + "done", "usage: tool", Cns.doubleLine() + Cns.newLn), Printed);
     }
 
     [Fact]
