@@ -68,7 +68,7 @@ namespace ConsLib
     private static char[] colChar    = new char[Cns.maxColumns];
     private static DateTime startTime = DateTime.MinValue;
     private static DateTime procStart = DateTime.MinValue;
-    private static int standardTimeout = 300;
+    private static int standardTimeout = defaultTimeout;
 
     // public static variables shared by all programs in which Cns is used.
     public static string[] cmdLnHelp = null;
@@ -907,7 +907,7 @@ namespace ConsLib
 
     public static void ReportError(string msg)
     {
-      Cns.WriteError(Cns.errStr + msg, 8);
+      Cns.WriteError(Cns.errStr + msg, Cns.DOUBLE_LINE_AFTER_FLAG);
     }
 
     public static void ReportProblem(string msg)
@@ -938,13 +938,13 @@ namespace ConsLib
       }
       else if (helpForm == CmdLnHelpOption.ErrMsgPlusBottomLine)
       {
-        Cns.WriteError(finalMsg, 8);
+        Cns.WriteError(finalMsg, Cns.DOUBLE_LINE_AFTER_FLAG);
       }
       else if (helpForm == CmdLnHelpOption.ShowHowToGetHelp)
       {
         Cns.WriteLine(finalMsg, true, true);
         Cns.WriteLine(Cns.singleLine(), true, false);
-        Cns.WriteError(Cns.getHelpStr, 8);
+        Cns.WriteError(Cns.getHelpStr, Cns.DOUBLE_LINE_AFTER_FLAG);
       }
       else
       {
@@ -962,7 +962,7 @@ namespace ConsLib
         Cns.stopWaitingOperationFailed();
       }
 
-      Cns.WriteError(Cns.errStr + msg + Cns.ReasonStr + eMsg, 8);
+      Cns.WriteError(Cns.errStr + msg + Cns.ReasonStr + eMsg, Cns.DOUBLE_LINE_AFTER_FLAG);
     }
 
     public static void ReportProblemException(string msg, string eMsg)
@@ -1000,7 +1000,7 @@ namespace ConsLib
       }
 
       Cns.WriteLine(Cns.fileErrStr + Msg);
-      Cns.WriteError("  (on line " + Cns.curLineNum.ToString() + " of '" + Cns.curFileName + "').", 8);
+      Cns.WriteError("  (on line " + Cns.curLineNum.ToString() + " of '" + Cns.curFileName + "').", Cns.DOUBLE_LINE_AFTER_FLAG);
     }
 
     public static void ShowBanner(string leftSide, string rightSide, bool onConsole, bool inLogFile)
@@ -1077,7 +1077,7 @@ namespace ConsLib
     // and -2 on error.
     public static int copyNewerFile(string srcFile, string destFolder)
     {
-      int isNewer = 1;
+      int isNewer = Cns.createValue;
 
       string fName = Path.GetFileName(srcFile);
 
@@ -1099,13 +1099,13 @@ namespace ConsLib
         {
           ReportException(
             "Could not copy file '" + fName + "' to '" + destFolder + "';", e.Message);
-          return -2;
+          return Cns.errorValue;
         }
-        msg = (isNewer == 1 ? "was added." : "was updated.");
+        msg = (isNewer == Cns.createValue ? "was added." : "was updated.");
       }
       else
       {
-        msg = (isNewer == 0 ? "(already up to date)." : "Error!");
+        msg = (isNewer == Cns.noActValue ? "(already up to date)." : "Error!");
       }
 
       Cns.TwoColumnWrite(8, fName, 60, '.', msg, true, true);
@@ -1121,7 +1121,7 @@ namespace ConsLib
     // of the destination file's.
     public static int IsSrcFileNewer(string srcFile, string destFile, string fName)
     {
-      int result = 0;
+      int result = Cns.noActValue;
 
       if (File.Exists(destFile))
       {
@@ -1131,14 +1131,14 @@ namespace ConsLib
         if (srcDate < baseLine)
         {
           ReportError("Couldn't get the date of source-file '" + fName + "'!");
-          return -2;
+          return Cns.errorValue;
         }
 
         DateTime destDate = File.GetLastWriteTime(destFile);
         if (destDate < baseLine)
         {
           ReportError("Couldn't get the date of destination file '" + fName + "'!");
-          return -2;
+          return Cns.errorValue;
         }
 
         if (srcDate > destDate)
@@ -1146,13 +1146,13 @@ namespace ConsLib
           TimeSpan diff = srcDate - destDate;
           if (diff.TotalSeconds > 4)
           {
-            result = 2;
+            result = Cns.updateValue;
           }
         }
       }
       else
       {
-        result = 1;
+        result = Cns.createValue;
       }
 
       return result;
