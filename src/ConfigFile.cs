@@ -601,7 +601,7 @@ namespace ConsLib
             cfgPathInformation.id      = idValue;
 
             // Sleazoid way to see if this is an environment variable override...
-            cfgPathInformation.envVar  = Cns.getXmlAttribute( xmlFileDescriptor, "envVar" );
+            cfgPathInformation.envVar  = Cns.getXmlAttribute( xmlFileDescriptor, envVarStr );
             if( cfgPathInformation.envVar != null )
                cfgPathInformation.path    = Cns.getStringEnvironmentVariable( cfgPathInformation.envVar, cfgPathInformation.path );
 
