@@ -42,11 +42,11 @@ namespace ConsLib.Tests
       File.SetLastWriteTime(source, now);
 
       File.SetLastWriteTime(destination, now.AddSeconds(-3));
-      Assert.Equal(0, Cns.IsSrcFileNewer(source, destination, "source.txt"));
+      Assert.Equal(Cns.noActValue, Cns.IsSrcFileNewer(source, destination, "source.txt"));
       File.SetLastWriteTime(destination, now.AddSeconds(-5));
-      Assert.Equal(2, Cns.IsSrcFileNewer(source, destination, "source.txt"));
-      Assert.Equal(1, Cns.IsSrcFileNewer(source, Path.Combine(folder, "absent.txt"), "source.txt"));
-      Assert.Equal(-2, Cns.IsSrcFileNewer(Path.Combine(folder, "absent.txt"), destination, "absent.txt"));
+      Assert.Equal(Cns.updateValue, Cns.IsSrcFileNewer(source, destination, "source.txt"));
+      Assert.Equal(Cns.createValue, Cns.IsSrcFileNewer(source, Path.Combine(folder, "absent.txt"), "source.txt"));
+      Assert.Equal(Cns.errorValue, Cns.IsSrcFileNewer(Path.Combine(folder, "absent.txt"), destination, "absent.txt"));
       Assert.Contains("Couldn't get the date of source-file 'absent.txt'!", Printed);
     }
 
